@@ -82,6 +82,7 @@ public class RoomCameraController : MonoBehaviour
     {
         // AudioSource volume is in the range 0 to 1.
         volume = Mathf.Clamp(volume, 0f, 1f);
+        soundVolume = volume;
         if (audioSource != null)
         {
             audioSource.volume = volume;

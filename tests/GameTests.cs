@@ -85,6 +85,18 @@ public class GameTests : IDisposable
     }
 
     [Fact]
+    public void SetVolumeHoldsForTheNextMoveSounds()
+    {
+        Bar bar = Open();
+        bar.rooms.SetVolume(0.25f);
+        bar.Do("right");
+        Assert.Contains("[sound] Room Move at volume 0.25", log.ToString());
+        bar.rooms.SetVolume(3f);
+        bar.Do("left");
+        Assert.Contains("[sound] Room Move at volume 1", log.ToString());
+    }
+
+    [Fact]
     public void DroppedOnNothingAnItemGoesBackAndItsSlotForgetsIt()
     {
         Bar bar = Open();
