@@ -137,12 +137,18 @@ public class Bar
             case "volume" when words.Length == 2 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float volume):
                 rooms.SetVolume(volume);
                 return null;
+            case "wait" when words.Length == 2 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds):
+                for (float time = 0f; time < seconds; time += 1f / 60f)
+                {
+                    Engine.Frame();
+                }
+                return null;
             case "panel":
                 shelf.ReplacePanelWithNew();
                 Engine.Frame();
                 return null;
             default:
-                return "Commands: right, left, drag ITEM TARGET, volume V, panel.";
+                return "Commands: right, left, drag ITEM TARGET, volume V, wait S, panel.";
         }
     }
 

@@ -45,7 +45,7 @@ public class BackgroundScaler : MonoBehaviour
         leftBackground.transform.position = new Vector3(-cameraWidth - spaceBetweenRooms, 0, 100);
         rightBackground.transform.position = new Vector3(cameraWidth + spaceBetweenRooms, 0, 99);
         // These two sit at z 1, in front of the rooms at z 99 and 100.
-        midleftBackground.transform.position = new Vector3(0.5f*-cameraWidth + spaceBetweenRooms, 0, 1);
+        midleftBackground.transform.position = new Vector3(0.5f*-cameraWidth - spaceBetweenRooms, 0, 1);
          midrightBackground.transform.position = new Vector3(0.5f*cameraWidth + spaceBetweenRooms, 0, 1);
     }
 }

@@ -59,11 +59,13 @@ public class DragDrop : MonoBehaviour, IPointerDownHandler, IBeginDragHandler, I
         {
             Debug.Log("nicht in einem Slot landet ");
             transform.SetParent(parentAfterDrag);
-
+        }
+        else
+        {
             ItemSlot itemSlot = parentAfterDrag.GetComponent<ItemSlot>();
             if (itemSlot != null)
             {
-                // The item was taken out of its slot and dropped nowhere, so that slot forgets it.
+                // The item was taken out of its slot and dropped on a target, so that slot forgets it.
                 itemSlot.RemoveIngredient(ingredient);
             }
         }

@@ -25,14 +25,13 @@ public class ItemSlot : MonoBehaviour, IDropHandler
             DragDrop draggableItem = eventData.pointerDrag.GetComponent<DragDrop>();
             if (draggableItem != null)
             {
-                eventData.pointerDrag.GetComponent<RectTransform>().anchoredPosition = GetComponent<RectTransform>().anchoredPosition;
-                eventData.pointerDrag.transform.SetParent(transform);
-
                 Ingredient ingredient = draggableItem.GetIngredient();
-                // When the slot is full or the ingredient is null, the item has already been
-                // reparented here but nothing is stored, and recipes are not checked.
+                // When the slot is full or the ingredient is null, the item is not taken, so the drag
+                // sends it back, and recipes are not checked.
                 if (ingredient != null && storedIngredients.Count < 2)
                 {
+                    eventData.pointerDrag.GetComponent<RectTransform>().anchoredPosition = GetComponent<RectTransform>().anchoredPosition;
+                    eventData.pointerDrag.transform.SetParent(transform);
                     storedIngredients.Add(ingredient);
                     Debug.Log("Zutat hinzugefügt: " + ingredient.ingredientName);
                 }
@@ -127,14 +126,15 @@ public class ItemSlot : MonoBehaviour, IDropHandler
             return true;
         }
 
-        // Two-ingredient recipe: order does not matter; each recipe ingredient must be among the
-        // two stored ones.
+        // Two-ingredient recipe: order does not matter; each recipe ingredient must be one of the
+        // two stored ones that no other recipe ingredient took.
         if (recipe.ingredients.Length == 2 && storedIngredients.Count == 2)
         {
+            List<Ingredient> unmatched = new List<Ingredient>(storedIngredients);
             foreach (var ingredient in recipe.ingredients)
             {
                 bool found = false;
-                foreach (var storedIngredient in storedIngredients)
+                foreach (var storedIngredient in unmatched)
                 {
                     if (ingredient == storedIngredient)
                     {
@@ -143,6 +143,7 @@ public class ItemSlot : MonoBehaviour, IDropHandler
                     }
                 }
                 if (!found) return false;
+                unmatched.Remove(ingredient);
             }
             if (assignedTool != null && recipe.tool != assignedTool) return false;
             return true;

@@ -6,7 +6,7 @@ using UnityEngine.EventSystems;
 
 /// <summary>
 /// Counter drop target: each drop is checked against the current order, then a new order is drawn
-/// at once.
+/// two seconds later.
 /// </summary>
 public class OrderSystem : MonoBehaviour, IDropHandler
 {
@@ -138,9 +138,8 @@ public class OrderSystem : MonoBehaviour, IDropHandler
                 }
 
                 RemoveIngredient(draggableItem.GetIngredient());
-                // A new order is drawn even after game over, which replaces the message text
-                // straight away.
-                NewOrder();
+                // The message stays for two seconds, then a new order is drawn, even after game over.
+                Invoke(nameof(NewOrder), 2f);
             }
         }
     }

@@ -18,15 +18,18 @@ namespace UnityStandIn
         internal static readonly List<GameObject> scene = new List<GameObject>();
         internal static readonly HashSet<UnityEngine.Object> doomed = new HashSet<UnityEngine.Object>();
         private static readonly HashSet<Component> started = new HashSet<Component>();
+        internal static readonly List<(Component component, string method, float time)> invoked = new List<(Component, string, float)>();
+        internal static float clock;
 
         /// <summary>
-        /// Start for each component new to the scene, then Update for each; destroys take effect
-        /// at the end, and pressed keys are released.
+        /// Start for each component new to the scene, then Update for each, then the invokes that
+        /// are due; destroys take effect at the end, and pressed keys are released.
         /// </summary>
         public static void Frame(float deltaTime = 1f / 60f)
         {
             Time.deltaTime = deltaTime;
             Time.frameCount++;
+            clock += deltaTime;
             List<Component> live = scene.Where(g => g.activeInHierarchy).SelectMany(g => g.components).ToList();
             foreach (Component component in live.Where(started.Add).ToList())
             {
@@ -35,6 +38,14 @@ namespace UnityStandIn
             foreach (Component component in live)
             {
                 Call(component, "Update");
+            }
+            foreach (var call in invoked.Where(c => c.time <= clock).ToList())
+            {
+                invoked.Remove(call);
+                if (!call.component.gameObject.destroyed)
+                {
+                    Call(call.component, call.method);
+                }
             }
             foreach (GameObject gameObject in doomed.OfType<GameObject>().ToList())
             {

@@ -142,6 +142,13 @@ namespace UnityEngine
 
     public class MonoBehaviour : Component
     {
+        /// <summary>
+        /// Calls the method by its name once time seconds of frames have passed.
+        /// </summary>
+        public void Invoke(string methodName, float time)
+        {
+            Engine.invoked.Add((this, methodName, Engine.clock + time));
+        }
     }
 
     public class ScriptableObject : Object

@@ -97,7 +97,7 @@ public class GameTests : IDisposable
     }
 
     [Fact]
-    public void DroppedOnNothingAnItemGoesBackAndItsSlotForgetsIt()
+    public void DroppedOnNothingAnItemGoesBackAndItsSlotKeepsItTillItLandsElsewhere()
     {
         Bar bar = Open();
         ItemSlot shaker = bar.slots[0];
@@ -106,9 +106,11 @@ public class GameTests : IDisposable
         bar.canvas.scaleFactor = 2f;
         Engine.Drag(lemon, null, new Vector2(20f, 10f));
         Assert.Same(shaker.transform, lemon.transform.parent);
-        Assert.Empty(shaker.GetStoredIngredients());
+        Assert.Equal(new[] { bar.ingredients["Lemon"] }, shaker.GetStoredIngredients());
         Assert.Equal(new Vector2(10f, 5f), lemon.GetComponent<RectTransform>().anchoredPosition);
         Assert.True(lemon.GetComponent<CanvasGroup>().blocksRaycasts);
+        bar.Do("drag Lemon Mixer");
+        Assert.Empty(shaker.GetStoredIngredients());
         bar.Do("drag Sugar nowhere");
         Assert.Equal(3, bar.shelf.parentTransform.Cast<Transform>().Single().Cast<Transform>().Count());
     }
@@ -142,7 +144,7 @@ public class GameTests : IDisposable
         bar.Do("drag Sugar Mixer");
         bar.Do("drag Water Mixer");
         Assert.Equal(new[] { bar.ingredients["Lemon"], bar.ingredients["Sugar"] }, bar.slots[1].GetStoredIngredients());
-        Assert.Equal(3, bar.slots[1].transform.Cast<Transform>().Count());
+        Assert.Equal(2, bar.slots[1].transform.Cast<Transform>().Count());
         Assert.Empty(bar.toolCanvas.transform.Cast<Transform>());
     }
 
@@ -154,9 +156,10 @@ public class GameTests : IDisposable
         item.transform.SetParent(bar.barPanel);
         int start = log.ToString().Length;
         Engine.Drag(item, bar.orders.gameObject);
-        string served = log.ToString().Substring(start);
-        Assert.Contains("Neuer Kunde gesetzt", served);
-        return served;
+        string shown = bar.orders.orderText.text;
+        bar.Do("wait 2");
+        Assert.Contains("Neuer Kunde gesetzt", log.ToString().Substring(start));
+        return shown;
     }
 
     /// <summary>
@@ -172,7 +175,7 @@ public class GameTests : IDisposable
     {
         for (int order = 0; order < 100 && bar.orders.policeOrders.Exists(o => o.name == bar.orders.orderText.text) != police; order++)
         {
-            Assert.Contains("Richtiges Getränk", Serve(bar, RightDrink(bar)));
+            Assert.Matches("Richtiges Getränk|Gut gemacht", Serve(bar, RightDrink(bar)));
         }
     }
 
